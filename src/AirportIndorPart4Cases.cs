@@ -1,5 +1,6 @@
 using DG.Tweening;
 using OBTAVEL;
+using OBTAVEL_Tutorials;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,9 +32,8 @@ public class AirportIndorPart4Cases : MonoBehaviour
 
     private void Awake()
     {
-        // Shuffle returns a new array that is discarded here, so casesList keeps its inspector
-        // order.
-        casesList.Shuffle();
+        // Shuffle returns a new array, so keep it: the cases leave the queue in random order.
+        casesList = casesList.Shuffle();
         Instance = this;
         casesQueue = new List<MovingCase>();
         for (int i = 0; i < casesList.Length; i++)

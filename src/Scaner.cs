@@ -25,7 +25,7 @@ public class Scaner : MonoBehaviour
         // Set after the images are shown. BaggageThingMovable refuses drags while this is false.
         scanning = true;
 
-        StartCoroutine(helperScaner.help());
+        helperScaner.StartGlow(scannedBag.color);
         yield break;
     }
     public void ScanComplete()
