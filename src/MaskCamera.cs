@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using OBTAVEL;
-using SceneComponent;
 
 
 /// <summary>

@@ -26,5 +26,11 @@ namespace OBTAVEL
                 return loadable;
             }
         }
+
+        // Lets a HashSet<string> of scene names take a Scenes value (by name).
+        public static void Add(this HashSet<string> set, Scenes scene)
+        {
+            set.Add(scene.ToString());
+        }
     }
 }

@@ -1,0 +1,42 @@
+using System;
+using GoogleMobileAds.Api;
+using OBTAVEL.SceneManagement;
+
+namespace OBTAVEL.ADS.Core
+{
+    // Shows or hides the native banner on each scene switch (by default it shows on every scene).
+    public class NativeBannerAdLifecycle : IFadeReceiver
+    {
+        private readonly CustomNativeTemplateAd nativeAd = new CustomNativeTemplateAd();
+
+        // Registers one instance of the most derived lifecycle, unless a subclass's own awake already did.
+        [AwakeStatic]
+        public static void StaticAwake()
+        {
+            if (AwakeStatic.IsDoneFor(typeof(NativeBannerAdLifecycle)))
+            {
+                return;
+            }
+            Type type = AwakeStatic.MostDerived(typeof(NativeBannerAdLifecycle));
+            AwakeStatic.Done(type);
+            ServiceFade.AddReceiver((IFadeReceiver)Activator.CreateInstance(type));
+        }
+
+        protected virtual bool IsVisibleOnScene(string sceneName)
+        {
+            return true;
+        }
+
+        public void OnSceneSwitched(string sceneName)
+        {
+            if (IsVisibleOnScene(sceneName))
+            {
+                nativeAd.Show();
+            }
+            else
+            {
+                nativeAd.Hide();
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace OBTAVEL.SceneManagement
+{
+    // An offer gets its turn on every scene switch, after the fade out and before the load.
+    public interface ISceneOffer
+    {
+        // Returns the scene to load instead of `to` (or `to` itself). Redirects run before BeforeLoad.
+        string Redirect(string from, string to);
+
+        // Called with the final target (interstitials, screen sleep).
+        void BeforeLoad(string from, string to);
+    }
+
+    // The framework creates every class marked with it at start and adds it with SceneLoaderBase.AddOffer.
+    [AttributeUsage(AttributeTargets.Class)]
+    public class InitializeSceneOffer : Attribute
+    {
+    }
+
+    // Keeps the screen awake while a listed scene is active.
+    public abstract class SleeplessSceneBaseOffer : ISceneOffer
+    {
+        public abstract HashSet<string> ScenesList();
+
+        public string Redirect(string from, string to)
+        {
+            return to;
+        }
+
+        public void BeforeLoad(string from, string to)
+        {
+            Screen.sleepTimeout = ScenesList().Contains(to) ? SleepTimeout.NeverSleep : SleepTimeout.SystemSetting;
+        }
+    }
+}
