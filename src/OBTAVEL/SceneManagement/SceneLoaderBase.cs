@@ -10,9 +10,21 @@ namespace OBTAVEL.SceneManagement
     // The offer registry and the scene switch; the framework boots itself here.
     public abstract class SceneLoaderBase
     {
-        // The object the switch runs on, kept across loads.
+        // The object the switch runs on, kept across loads. It tells the fade receivers when the active scene
+        // changes (also the first scene, which the player loads without a switch).
         private class Runner : MonoBehaviour
         {
+            internal string told;
+
+            private void Update()
+            {
+                string active = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+                if (!string.IsNullOrEmpty(active) && active != told)
+                {
+                    told = active;
+                    ServiceFade.TellSwitched(active);
+                }
+            }
         }
 
         private static readonly List<ISceneOffer> offers = new List<ISceneOffer>();
@@ -75,8 +87,7 @@ namespace OBTAVEL.SceneManagement
                 yield return null;
             }
             UnityEngine.SceneManagement.SceneManager.LoadScene(to);
-            yield return null; // the engine loads at the end of the frame
-            ServiceFade.TellSwitched(to);
+            yield return null; // loaded at the end of the frame; the runner's Update tells the receivers
             if (fade)
             {
                 yield return ServiceFade.FadeIn();
@@ -88,12 +99,13 @@ namespace OBTAVEL.SceneManagement
         {
             if (runner == null)
             {
-                GameObject go = new GameObject("SceneLoader");
+                GameObject go = new GameObject("SceneLoader", typeof(RectTransform));
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 runner = go.AddComponent<Runner>();
                 ServiceFade.overlay = go.AddComponent<Image>();
                 ServiceFade.overlay.color = new Color(0f, 0f, 0f, 0f);
                 ServiceFade.overlay.enabled = false;
+                ServiceFade.overlay.raycastTarget = false;
             }
             return runner;
         }
@@ -112,11 +124,7 @@ namespace OBTAVEL.SceneManagement
                 AddOffer((ISceneOffer)Activator.CreateInstance(t));
             }
             AwakeStatic.RunAll(typeof(SceneLoaderBase).Assembly);
-            string active = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-            if (!string.IsNullOrEmpty(active))
-            {
-                ServiceFade.TellSwitched(active);
-            }
+            GetRunner().told = null;
         }
     }
 }

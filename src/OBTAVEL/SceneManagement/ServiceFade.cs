@@ -47,9 +47,13 @@ namespace OBTAVEL.SceneManagement
             return Fade(1f, 0f);
         }
 
-        // Unscaled time, so a paused game still switches. The overlay is off when clear.
+        // Unscaled time, so a paused game still switches. The overlay covers the screen; it is off when clear
+        // and never takes the pointer.
         private static IEnumerator Fade(float from, float to)
         {
+            RectTransform rect = (RectTransform)overlay.transform;
+            rect.position = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+            rect.sizeDelta = new Vector2(Screen.width, Screen.height);
             overlay.enabled = true;
             for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
             {
