@@ -255,18 +255,6 @@ public class LivingRoom : MonoBehaviour
             yield return null;
         }
 
-        // The timer carries over from the previous loop, so the first hint here can come sooner
-        // than 10 seconds.
-        while (erasedNum == 1)
-        {
-            signalTimer += Time.deltaTime;
-            if (signalTimer > 10)
-            {
-                signalTimer = 0;
-                AudioController.PlaySound("p-7", StreamGroup.VOICE, 1, false);
-            }
-            yield return null;
-        }
         AudioController.Release(StreamGroup.VOICE);
         yield return new WaitForSeconds(AudioController.PlaySound("lz-7", StreamGroup.FX, 1, false) + 0.5f);
         FirstEraseFinish();
