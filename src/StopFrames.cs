@@ -18,10 +18,9 @@ public class StopFrames : MonoBehaviour
     {
         // Animates the camera's orthographic size over five seconds when the scene starts.
         CustomComponentsExtensions.DOOrthoSize(mainCamera, 4.8f, 5f, 5f);
-        StartCoroutine(FramesMoving());
-        // The wait is created after StartCoroutine. The coroutine only reaches its first yield
-        // after this line runs, so it never yields a null wait.
+        // The wait is created before StartCoroutine: the coroutine runs to its first yield at once.
         waitTimeStep = new WaitForSeconds(timeStep + 0.6f);
+        StartCoroutine(FramesMoving());
     }
 
     private IEnumerator FramesMoving()

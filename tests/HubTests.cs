@@ -94,8 +94,10 @@ public class HubTests : GameTest
             Host.Step();
         }
         Assert.Equal(4, fades.Count);
-        // Later fades are timeStep + 0.6 s apart (the first wait yields before it is made: one frame).
-        Assert.Equal(0.7f, fades[3] - fades[2], 2);
+        for (int i = 1; i < 4; i++)
+        {
+            Assert.Equal(0.7f, fades[i] - fades[i - 1], 2);
+        }
         Assert.Equal("s3StopFrames", ActiveScene);
         NoScriptErrors();
     }
