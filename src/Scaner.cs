@@ -20,7 +20,7 @@ public class Scaner : MonoBehaviour
         this.scannedBag = scannedBag;
         for (int i = 0; i < scannerImages.childCount; i++)
         {
-            scannerImages.GetChild(i).gameObject.SetActive(true);
+            scannerImages.GetChild(i).gameObject.SetActive(scannerImages.GetChild(i).GetComponent<ScannerImage>().color == scannedBag.color);
         }
         // Set after the images are shown. BaggageThingMovable refuses drags while this is false.
         scanning = true;

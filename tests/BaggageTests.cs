@@ -71,10 +71,9 @@ public class BaggageTests : GameTest
         var camera = MainCamera();
         finish = MakeFinishPanel();
         Make<FingerHelper>("FingerHelper");
-        // Scan shows every colour's image, so one item can match up to three of them at once; ParticlePlay
-        // recurses without end when all its systems are busy, so the scene needs more than two.
+        // ParticlePlay recurses without end when all its systems are busy, so the scene holds two.
         var particles = Make<ParticlePlay>("Particles");
-        var systems = new ParticleSystem[6];
+        var systems = new ParticleSystem[2];
         for (int i = 0; i < systems.Length; i++)
         {
             systems[i] = Make<ParticleSystem>("particle" + i, particles.transform);
@@ -338,8 +337,16 @@ public class BaggageTests : GameTest
                 image = child;
             }
         }
+        int shown = 0;
+        foreach (Transform child in scaner.scannerImages)
+        {
+            shown += child.gameObject.activeSelf ? 1 : 0;
+        }
+        Assert.Equal(1, shown);
+        Assert.True(image.gameObject.activeSelf);
         DragOnto(home, Slot);
         Assert.False(image.GetChild(0).gameObject.activeSelf);
+        Assert.True(Playing("lz-46", "lz-47", "lz-48", "lz-49"));
         Assert.Equal(home, item.transform.position);
         Assert.True(scaner.scanning);
 
