@@ -41,12 +41,6 @@ public class BaggageTests : GameTest
     GameObject darkLeft;
     readonly Dictionary<Things, BaggageThingMovable> items = new Dictionary<Things, BaggageThingMovable>();
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .SetValue(target, value);
-    }
-
     static T Sprite<T>(string name, Vector3 position, int order, Transform parent = null) where T : Component
     {
         var go = new GameObject(name);

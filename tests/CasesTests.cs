@@ -23,15 +23,6 @@ public class CasesTests : GameTest
     Animator roza;
     FinishPanel finish;
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .SetValue(target, value);
-    }
-
-    static T Get<T>(object target, string field) =>
-        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
     MovingCase MakeCase(string name, bool isFamily, int number, Transform finishPoint, int order)
     {
         var go = new GameObject(name);

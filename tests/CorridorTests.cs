@@ -18,12 +18,6 @@ public class CorridorTests : GameTest
     SkeletonAnimation finger;
     readonly List<Transform> obstacles = new List<Transform>();
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .SetValue(target, value);
-    }
-
     // The race scene as its asset holds it: the pick screen with both kids, the dialogue kids, two runners each
     // on its own holder (turned to face right for the outward leg), the scrolling race with an obstacle every
     // 8 units, the GO sign, the fader, the tap-hint finger on an aligned holder and the finish panel.

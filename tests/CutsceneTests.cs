@@ -13,26 +13,6 @@ public class CutsceneTests : GameTest
 {
     const float Dt = 0.1f;
 
-    // Sets a serialized field, private ones too, as the scene asset holds it.
-    static void Set(object target, string field, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
-    static T Get<T>(object target, string field)
-    {
-        return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-    }
-
     static T Scene<T>(string name) where T : Component
     {
         return Host.Fill(Make<T>(name));

@@ -19,12 +19,6 @@ public class FindTheTicketTests : GameTest
     GameObject[] photos;
     FinishPanel finish;
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .SetValue(target, value);
-    }
-
     // The scene as its asset holds it, with blank art: the tickets wait in their holder with both colliders off,
     // the scanner is a trigger tagged Scanner, the passports are children tagged with the characters' names.
     void Build()

@@ -14,12 +14,6 @@ public class FingerToolsTests : GameTest
     TimeController timeController;
     SkeletonAnimation wizard;
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-            .SetValue(target, value);
-    }
-
     static Transform Point(string name, float x, float y)
     {
         var t = new GameObject(name).transform;

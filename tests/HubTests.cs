@@ -16,12 +16,6 @@ public class HubTests : GameTest
     Sprite[] done;
     static readonly Color Grey = new Color(0.5f, 0.5f, 0.5f);
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-            .SetValue(target, value);
-    }
-
     void BuildStopFrames()
     {
         var camera = MainCamera();
