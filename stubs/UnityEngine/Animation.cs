@@ -11,8 +11,6 @@ namespace UnityEngine
 
     public sealed class AnimationClip : Motion
     {
-        public AnimationClip() { }
-
         // Stand-in only: a clip of that name and length in seconds.
         public AnimationClip(string name, float length)
         {
@@ -44,7 +42,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        readonly List<StateMachineBehaviour> stateBehaviours = new List<StateMachineBehaviour>();
         RuntimeAnimatorController controller = new RuntimeAnimatorController();
 
         // Stand-in only: the state last given to Play or CrossFade ("" before any).
@@ -61,35 +58,8 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        // A trigger stays set until ResetTrigger (no state machine consumes it); GetBool reads it.
+        // A trigger stays set (no state machine consumes it); GetBool reads it.
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-
-        // Stand-in only: attaches a state machine behaviour; it is told OnStateMachineEnter whenever the animator
-        // is enabled (at once if it already is).
-        public void AddBehaviour(StateMachineBehaviour behaviour)
-        {
-            stateBehaviours.Add(behaviour);
-            if (enabledSent) behaviour.OnStateMachineEnter(this, 0);
-        }
-
-        internal override void EngineEnable()
-        {
-            foreach (var b in stateBehaviours.ToArray())
-            {
-                try
-                {
-                    b.OnStateMachineEnter(this, 0);
-                }
-                catch (System.Exception e)
-                {
-                    Engine.Error(e);
-                }
-            }
-        }
     }
 }

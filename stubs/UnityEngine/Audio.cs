@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip: nothing is heard; a clip plays for its length in game time
-// (scaled time; pitch is kept, not acted on), loops when asked, and isPlaying follows.
+// (scaled time), loops when asked, and isPlaying follows.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,9 +13,6 @@ namespace UnityEngine
         }
 
         public float length { get; }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip(name, frequency > 0 ? (float)lengthSamples / frequency : 0f);
     }
 
     public sealed class AudioSource : Behaviour
@@ -25,9 +22,6 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        public bool playOnAwake = true; // kept, not acted on
-        public float volume = 1f;
-        public float pitch = 1f;
         public float time;
 
         public bool isPlaying => started;

@@ -38,8 +38,6 @@ namespace UnityEngine
             if (reported.Add(key)) Console.WriteLine("Exception: " + e);
         }
 
-        internal static void ClearReported() => reported.Clear();
-
         // The method of that name on the type or a base (any visibility), with 0 or 1 parameter.
         internal static MethodInfo FindMethod(Type type, string name)
         {

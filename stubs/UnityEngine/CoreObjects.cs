@@ -77,7 +77,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }
 
         // Live at once, in the current scene. Asking for RectTransform gives the object a RectTransform.
@@ -116,10 +115,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return tr;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
-                }
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
@@ -216,7 +212,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => go.CompareTag(t);
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);

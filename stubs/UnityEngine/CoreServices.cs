@@ -7,12 +7,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double timeD, unscaledTimeD;
+        internal static double timeD;
         static float scale = 1f;
 
         public static float time => (float)timeD;
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime => (float)unscaledTimeD;
         public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
 
@@ -33,7 +32,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            timeD = unscaledTimeD = 0;
+            timeD = 0;
             deltaTime = unscaledDeltaTime = 0f;
             frameCount = 0;
             scale = 1f;
@@ -45,7 +44,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogException(Exception exception) => Engine.Error(exception);
         public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
@@ -75,12 +73,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => prefs[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) => prefs[key] = value;
-        public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void SetString(string key, string value) => prefs[key] = value;
-        public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
         public static void DeleteAll() => prefs.Clear();
         public static void Save() { }
     }
@@ -97,8 +89,6 @@ namespace UnityEngine
         public const float PlaceholderClipLength = 1f;
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type type)
         {
@@ -120,13 +110,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        Space = 32
     }
 }

@@ -79,15 +79,6 @@ namespace UnityEngine
             return 0;
         }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(System.Math.Clamp(index, 0, parentT.children.Count), this);
-        }
-
-        public void SetParent(Transform p) => SetParent(p, true);
-
         // worldPositionStays keeps the world position, rotation and (lossy) scale.
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -123,8 +114,6 @@ namespace UnityEngine
             if (parentT != null) p = parentT.InverseTransformPoint(p);
             return Divide(Quaternion.Inverse(localRot) * (p - localPos), localScl);
         }
-
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         // A zero scale axis maps to 0 (Unity's safe inverse), e.g. z after localScale = a Vector2.
         static Vector3 Divide(Vector3 a, Vector3 s) => new Vector3(

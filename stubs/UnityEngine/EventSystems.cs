@@ -21,7 +21,6 @@ namespace UnityEngine.EventSystems
     // One per press, kept until release; a handler may set pointerDrag = null to cancel the drag.
     public class PointerEventData
     {
-        public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
@@ -89,7 +88,7 @@ namespace UnityEngine.EventSystems
                     Engine.Send(mouseTarget, "OnMouseUp");
                 }
                 mouseTarget = null;
-                Release(over, pos);
+                Release(over);
             }
             else if (!down)
             {
@@ -99,7 +98,7 @@ namespace UnityEngine.EventSystems
 
         static void Press(GameObject over, Vector2 pos)
         {
-            data = new PointerEventData { position = pos, pressPosition = pos, eligibleForClick = true };
+            data = new PointerEventData { pressPosition = pos, eligibleForClick = true };
             // Pressing anything but the selected selectable clears the selection; a Selectable selects itself.
             if (Handler<Selectable>(over) != current.currentSelectedGameObject)
             {
@@ -116,7 +115,6 @@ namespace UnityEngine.EventSystems
             {
                 return;
             }
-            data.position = pos;
             if (!data.dragging && (pos - data.pressPosition).sqrMagnitude >= DragThreshold * DragThreshold)
             {
                 Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
@@ -134,7 +132,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        static void Release(GameObject over, Vector2 pos)
+        static void Release(GameObject over)
         {
             if (data == null)
             {
@@ -142,7 +140,6 @@ namespace UnityEngine.EventSystems
             }
             var d = data;
             data = null;
-            d.position = pos;
             Execute<IPointerUpHandler>(d.pointerPress, h => h.OnPointerUp(d));
             if (d.eligibleForClick && d.pointerPress != null && d.pointerPress == Handler<IPointerClickHandler>(over))
             {

@@ -63,7 +63,7 @@ namespace UnityEngine
             var seen = new HashSet<string>();
             var queue = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
             if (Assembly.GetEntryAssembly() is Assembly entry) queue.Enqueue(entry);
-            var found = new List<(MethodInfo m, int rank)>();
+            var found = new List<MethodInfo>();
             string stubs = typeof(Host).Assembly.GetName().Name;
             while (queue.Count > 0)
             {
@@ -95,22 +95,12 @@ namespace UnityEngine
                     if (t.ContainsGenericParameters) continue;
                     foreach (var m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        var attr = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>();
-                        if (attr != null && m.GetParameters().Length == 0) found.Add((m, Rank(attr.loadType)));
+                        if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null && m.GetParameters().Length == 0) found.Add(m);
                     }
                 }
             }
-            return found.OrderBy(f => f.rank).Select(f => f.m).ToList();
+            return found;
         }
-
-        static int Rank(RuntimeInitializeLoadType t) => t switch
-        {
-            RuntimeInitializeLoadType.SubsystemRegistration => 0,
-            RuntimeInitializeLoadType.AfterAssembliesLoaded => 1,
-            RuntimeInitializeLoadType.BeforeSplashScreen => 2,
-            RuntimeInitializeLoadType.BeforeSceneLoad => 3,
-            _ => 4
-        };
 
         public static void Step(float dt = 1f / 30)
         {
@@ -119,7 +109,6 @@ namespace UnityEngine
             {
                 Time.frameCount++;
                 Time.unscaledDeltaTime = dt;
-                Time.unscaledTimeD += dt;
                 Time.deltaTime = dt * Time.timeScale;
                 Time.timeD += Time.deltaTime;
                 AudioSource.Advance(Time.deltaTime);

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
         public TouchPhase phase;
-        public Vector2 position;
-        public int fingerId;
     }
 
     public static class Input
@@ -38,7 +36,7 @@ namespace UnityEngine
             }
             TouchPhase phase = down[0] ? TouchPhase.Began : up[0] ? TouchPhase.Ended
                 : moved ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { phase = phase, position = pointer };
+            return new Touch { phase = phase };
         }
 
         internal static bool moved => pointer.x != lastPointer.x || pointer.y != lastPointer.y;

@@ -26,15 +26,6 @@ namespace UnityEngine
         internal abstract bool Contains(Vector2 p);
         internal virtual bool circle => false;
 
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 c = center, e = extents;
-                return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(e.x * 2f, e.y * 2f, 0f));
-            }
-        }
-
         // Enabled colliders on active objects, in creation order.
         internal static List<Collider2D> All()
         {
@@ -104,7 +95,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
@@ -139,8 +129,7 @@ namespace UnityEngine
                 if (t <= distance && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, distance = t,
-                        point = len == 0f ? origin : new Vector2(origin.x + direction.x / len * t, origin.y + direction.y / len * t) };
+                    best = new RaycastHit2D { collider = c, distance = t };
                 }
             }
             return best;

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine's renderers, Sprite, Material, Light, ParticleSystem and Gizmos. Nothing is drawn:
 // they keep what the scripts set (colour, sprite, sorting, enabled) and give bounds.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -51,14 +49,12 @@ namespace UnityEngine
     {
         // A blank placeholder sprite is one unit square around its pivot.
         public Bounds bounds { get; private set; } = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
-        public Texture2D texture { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             float w = rect.width / pixelsPerUnit, h = rect.height / pixelsPerUnit;
             return new Sprite
             {
-                texture = texture,
                 bounds = new Bounds(new Vector3((0.5f - pivot.x) * w, (0.5f - pivot.y) * h, 0f), new Vector3(w, h, 0f))
             };
         }
@@ -66,12 +62,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         // Unset, as in Unity; the host gives the eraser material a placeholder Texture2D of the size it wants.
         public Texture mainTexture { get; set; }
         public int passCount => 1;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+        public void SetFloat(string name, float value) { }
         public bool SetPass(int pass) => true;
     }
 

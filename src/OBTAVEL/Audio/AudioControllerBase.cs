@@ -11,18 +11,17 @@ namespace OBTAVEL.Audio
     {
         static AudioRoot root;
         static readonly List<Playback> playing = new List<Playback>();
-        static float musicVolume = 1f;
 
-        /// Plays a clip and returns its length in seconds; volume -1 means the group's default.
+        /// Plays a clip and returns its length in seconds. Nothing is heard, so volumes are not kept.
         public static float PlaySound(string name, StreamGroup group = StreamGroup.FX, float volume = -1, bool loop = false)
         {
-            return Start(new[] { name }, group, volume, loop, 1f).length;
+            return Start(new[] { name }, group, loop).length;
         }
 
         /// Plays the clips one after another as one playback and returns the total length.
         public static float PlaySound(string[] names, StreamGroup group)
         {
-            return Start(names, group, -1, false, 1f).length;
+            return Start(names, group, false).length;
         }
 
         public static void PlayMusic(string name, bool loop = true)
@@ -38,12 +37,6 @@ namespace OBTAVEL.Audio
 
         public static void SetMusicVolume(float volume)
         {
-            musicVolume = volume;
-            foreach (Playback p in playing)
-            {
-                if (p.group == StreamGroup.MUSIC && p.source != null)
-                    p.source.volume = volume;
-            }
         }
 
         public static bool IsSoundPlaying(string name, StreamGroup group)
@@ -82,7 +75,7 @@ namespace OBTAVEL.Audio
             Release(false);
         }
 
-        internal static Playback Start(string[] names, StreamGroup group, float volume, bool loop, float pitch)
+        internal static Playback Start(string[] names, StreamGroup group, bool loop)
         {
             if (root == null)
             {
@@ -99,9 +92,7 @@ namespace OBTAVEL.Audio
                 p.length += p.clips[i].length;
             }
             p.source = root.gameObject.AddComponent<AudioSource>();
-            p.source.volume = volume >= 0 ? volume : (group == StreamGroup.MUSIC ? musicVolume : 1f);
             p.source.loop = loop && names.Length == 1;
-            p.source.pitch = pitch;
             p.source.clip = p.clips[0];
             p.source.Play();
             playing.Add(p);
@@ -174,14 +165,12 @@ namespace OBTAVEL.Audio
     {
         string name;
         bool loop;
-        float pitch;
         Playback playback;
 
         internal PlayingSound(string name)
         {
             this.name = name;
             loop = false;
-            pitch = 1f;
             playback = null;
         }
 
@@ -193,14 +182,13 @@ namespace OBTAVEL.Audio
 
         public PlayingSound Pitch(float pitch)
         {
-            this.pitch = pitch;
             return this;
         }
 
         public PlayingSound Start()
         {
             if (name != null && playback == null)
-                playback = AudioControllerBase.Start(new[] { name }, StreamGroup.FX, -1, loop, pitch);
+                playback = AudioControllerBase.Start(new[] { name }, StreamGroup.FX, loop);
             return this;
         }
 
