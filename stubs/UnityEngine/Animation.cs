@@ -42,6 +42,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly List<StateMachineBehaviour> stateBehaviours = new List<StateMachineBehaviour>();
         RuntimeAnimatorController controller = new RuntimeAnimatorController();
 
         // Stand-in only: the state last given to Play or CrossFade ("" before any).
@@ -61,5 +62,29 @@ namespace UnityEngine
         // A trigger stays set (no state machine consumes it); GetBool reads it.
         public void SetTrigger(string name) => parameters[name] = true;
         public void SetInteger(string name, int value) => parameters[name] = value;
+        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
+
+        // Stand-in only: attaches a state machine behaviour; it is told OnStateMachineEnter whenever the animator
+        // is enabled (at once if it already is).
+        public void AddBehaviour(StateMachineBehaviour behaviour)
+        {
+            stateBehaviours.Add(behaviour);
+            if (enabledSent) behaviour.OnStateMachineEnter(this, 0);
+        }
+
+        internal override void EngineEnable()
+        {
+            foreach (var b in stateBehaviours.ToArray())
+            {
+                try
+                {
+                    b.OnStateMachineEnter(this, 0);
+                }
+                catch (System.Exception e)
+                {
+                    Engine.Error(e);
+                }
+            }
+        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip: nothing is heard; a clip plays for its length in game time
-// (scaled time), loops when asked, and isPlaying follows.
+// (scaled time; pitch is kept, not acted on), loops when asked, and isPlaying follows.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,6 +22,8 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
+        public float volume = 1f;
+        public float pitch = 1f;
         public float time;
 
         public bool isPlaying => started;

@@ -11,17 +11,18 @@ namespace OBTAVEL.Audio
     {
         static AudioRoot root;
         static readonly List<Playback> playing = new List<Playback>();
+        static float musicVolume = 1f;
 
-        /// Plays a clip and returns its length in seconds. Nothing is heard, so volumes are not kept.
+        /// Plays a clip and returns its length in seconds; volume -1 means the group's default.
         public static float PlaySound(string name, StreamGroup group = StreamGroup.FX, float volume = -1, bool loop = false)
         {
-            return Start(new[] { name }, group, loop).length;
+            return Start(new[] { name }, group, volume, loop, 1f).length;
         }
 
         /// Plays the clips one after another as one playback and returns the total length.
         public static float PlaySound(string[] names, StreamGroup group)
         {
-            return Start(names, group, false).length;
+            return Start(names, group, -1, false, 1f).length;
         }
 
         public static void PlayMusic(string name, bool loop = true)
@@ -37,6 +38,12 @@ namespace OBTAVEL.Audio
 
         public static void SetMusicVolume(float volume)
         {
+            musicVolume = volume;
+            foreach (Playback p in playing)
+            {
+                if (p.group == StreamGroup.MUSIC && p.source != null)
+                    p.source.volume = volume;
+            }
         }
 
         public static bool IsSoundPlaying(string name, StreamGroup group)
@@ -75,7 +82,7 @@ namespace OBTAVEL.Audio
             Release(false);
         }
 
-        internal static Playback Start(string[] names, StreamGroup group, bool loop)
+        internal static Playback Start(string[] names, StreamGroup group, float volume, bool loop, float pitch)
         {
             if (root == null)
             {
@@ -92,7 +99,9 @@ namespace OBTAVEL.Audio
                 p.length += p.clips[i].length;
             }
             p.source = root.gameObject.AddComponent<AudioSource>();
+            p.source.volume = volume >= 0 ? volume : (group == StreamGroup.MUSIC ? musicVolume : 1f);
             p.source.loop = loop && names.Length == 1;
+            p.source.pitch = pitch;
             p.source.clip = p.clips[0];
             p.source.Play();
             playing.Add(p);
@@ -165,12 +174,14 @@ namespace OBTAVEL.Audio
     {
         string name;
         bool loop;
+        float pitch;
         Playback playback;
 
         internal PlayingSound(string name)
         {
             this.name = name;
             loop = false;
+            pitch = 1f;
             playback = null;
         }
 
@@ -182,13 +193,14 @@ namespace OBTAVEL.Audio
 
         public PlayingSound Pitch(float pitch)
         {
+            this.pitch = pitch;
             return this;
         }
 
         public PlayingSound Start()
         {
             if (name != null && playback == null)
-                playback = AudioControllerBase.Start(new[] { name }, StreamGroup.FX, loop);
+                playback = AudioControllerBase.Start(new[] { name }, StreamGroup.FX, -1, loop, pitch);
             return this;
         }
 
