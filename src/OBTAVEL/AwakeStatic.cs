@@ -17,18 +17,19 @@ namespace OBTAVEL
             done.Add(type);
         }
 
-        // Done was called for baseType or one of its subclasses.
-        internal static bool IsDoneFor(Type baseType)
+        // One instance of the deepest concrete subclass of baseType (or baseType itself), unless Done was called for
+        // baseType or a subclass; null then. The type is marked done.
+        internal static object CreateDefault(Type baseType)
         {
-            return done.Any(baseType.IsAssignableFrom);
-        }
-
-        // The deepest concrete subclass of baseType (or baseType itself).
-        internal static Type MostDerived(Type baseType)
-        {
-            return baseType.Assembly.GetTypes()
+            if (done.Any(baseType.IsAssignableFrom))
+            {
+                return null;
+            }
+            Type type = baseType.Assembly.GetTypes()
                 .Where(t => baseType.IsAssignableFrom(t) && !t.IsAbstract)
                 .OrderByDescending(Depth).ThenBy(t => t.FullName).First();
+            Done(type);
+            return Activator.CreateInstance(type);
         }
 
         // Runs every [AwakeStatic] method, subclasses first, so their own awake can call Done before the base looks.

@@ -20,6 +20,23 @@ namespace OBTAVEL.SceneManagement
     {
     }
 
+    // Leaving a listed scene opens OfferScene() instead of the one asked for (rate-me, purchase).
+    public abstract class RedirectSceneOffer : ISceneOffer
+    {
+        public abstract HashSet<string> ScenesList();
+
+        public abstract string OfferScene();
+
+        public string Redirect(string from, string to)
+        {
+            return ScenesList().Contains(from) ? OfferScene() : to;
+        }
+
+        public void BeforeLoad(string from, string to)
+        {
+        }
+    }
+
     // Keeps the screen awake while a listed scene is active.
     public abstract class SleeplessSceneBaseOffer : ISceneOffer
     {

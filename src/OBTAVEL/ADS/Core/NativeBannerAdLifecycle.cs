@@ -1,4 +1,3 @@
-using System;
 using GoogleMobileAds.Api;
 using OBTAVEL.SceneManagement;
 
@@ -13,13 +12,10 @@ namespace OBTAVEL.ADS.Core
         [AwakeStatic]
         public static void StaticAwake()
         {
-            if (AwakeStatic.IsDoneFor(typeof(NativeBannerAdLifecycle)))
+            if (AwakeStatic.CreateDefault(typeof(NativeBannerAdLifecycle)) is IFadeReceiver receiver)
             {
-                return;
+                ServiceFade.AddReceiver(receiver);
             }
-            Type type = AwakeStatic.MostDerived(typeof(NativeBannerAdLifecycle));
-            AwakeStatic.Done(type);
-            ServiceFade.AddReceiver((IFadeReceiver)Activator.CreateInstance(type));
         }
 
         protected virtual bool IsVisibleOnScene(string sceneName)
