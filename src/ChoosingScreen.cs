@@ -34,12 +34,12 @@ public class ChoosingScreen : MonoBehaviour
     private void Start()
     {
         wasLoad = false;
-        LizasMonologue();
         if (!AudioControllerBase.IsSoundPlaying("Kid lounge 4 Loop"))
         {
             AudioControllerBase.Release(false);
             AudioControllerBase.PlayMusic("Kid lounge 4 Loop");
         }
+        LizasMonologue();
     }
 
     /// <summary>

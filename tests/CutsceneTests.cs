@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Galvovan;
+using RateMePlugin;
 using s18;
 using Spine.Unity;
 using UnityEngine;
@@ -41,6 +42,33 @@ public class CutsceneTests : GameTest
         Assert.Equal(scene, ActiveScene);
         Assert.True(Host.RunUntil(() => ActiveScene == next, 3, Dt), "still in " + ActiveScene);
         NoScriptErrors();
+    }
+
+    // The rate-me scene as its asset holds it: a button with RateMeContinue. Once the cutscene has landed there, a
+    // press beside the button changes nothing and a press on it goes on to the scene the cutscene asked for.
+    static void RateMeGoesOnTo(string next)
+    {
+        Host.Run(1, Dt);
+        Host.PointerDown(new Vector2(200, 200));
+        Host.Step();
+        Host.PointerUp();
+        Host.Run(1, Dt);
+        Assert.Equal("RateMeScene", ActiveScene);
+        Host.PointerDown(new Vector2(960, 300));
+        Host.Step();
+        Host.PointerUp();
+        Assert.True(Host.RunUntil(() => ActiveScene == next, 2, Dt), "still in " + ActiveScene);
+        NoScriptErrors();
+    }
+
+    static void BuildRateMe()
+    {
+        var button = new GameObject("Continue", typeof(RectTransform));
+        button.transform.position = new Vector3(960, 300, 0);
+        ((RectTransform)button.transform).sizeDelta = new Vector2(400, 160);
+        button.AddComponent<Image>();
+        button.AddComponent<Button>();
+        button.AddComponent<RateMeContinue>();
     }
 
     static Hall BuildHall()
@@ -88,6 +116,7 @@ public class CutsceneTests : GameTest
     public void EntranceCarDrivesOffThenRateMe()
     {
         Transform car = null;
+        Host.RegisterScene("RateMeScene", BuildRateMe);
         Play("s9Entrance", () =>
         {
             MainCamera();
@@ -100,6 +129,7 @@ public class CutsceneTests : GameTest
         Host.Run(7.7f, Dt);
         Assert.True(car.position.x > 14);
         StillThenLands("s9Entrance", 0, "RateMeScene");
+        RateMeGoesOnTo("s10AirportOutdoor");
     }
 
     [Fact]
@@ -244,6 +274,7 @@ public class CutsceneTests : GameTest
         Transform moveCharacter = null;
         GameObject photoFrame = null;
         var kids = new Character[7];
+        Host.RegisterScene("RateMeScene", BuildRateMe);
         Play("s18AirportIndorPart5Corridor", () =>
         {
             MainCamera();
@@ -277,5 +308,6 @@ public class CutsceneTests : GameTest
         Assert.Equal("walk", kids[1].GetComponent<SkeletonAnimation>().AnimationState.GetCurrent(0).Animation.Name);
         Assert.Equal("jump", kids[2].GetComponent<SkeletonAnimation>().AnimationState.GetCurrent(0).Animation.Name);
         StillThenLands("s18AirportIndorPart5Corridor", 0, "RateMeScene");
+        RateMeGoesOnTo("MainMenu");
     }
 }

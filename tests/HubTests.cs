@@ -99,10 +99,13 @@ public class HubTests : GameTest
     [Fact]
     public void HubOpensTheChosenGameOnce()
     {
+        // Seeded so that Liza says lz-14 alone at once; the hub music's release must not cut it.
+        Random.InitState(2);
         Play("s4ChoosingScreen", BuildChoosingScreen);
         Host.Step();
         Assert.True(AudioControllerBase.IsSoundPlaying("Kid lounge 4 Loop"));
-        Assert.True(AudioControllerBase.IsSoundPlaying("lz-13") || AudioControllerBase.IsSoundPlaying("lz-14"));
+        Assert.True(AudioControllerBase.IsSoundPlaying("lz-14"));
+        Assert.False(AudioControllerBase.IsSoundPlaying("lz-13"));
         Assert.False(airport.interactable);
 
         Click(games[1]);

@@ -27,9 +27,17 @@ namespace OBTAVEL.SceneManagement
 
         public abstract string OfferScene();
 
+        // The scene asked for when the player was last sent to OfferScene(); the offer scene goes on to it.
+        public string KeptScene { get; private set; }
+
         public string Redirect(string from, string to)
         {
-            return ScenesList().Contains(from) ? OfferScene() : to;
+            if (!ScenesList().Contains(from))
+            {
+                return to;
+            }
+            KeptScene = to;
+            return OfferScene();
         }
 
         public void BeforeLoad(string from, string to)
