@@ -49,26 +49,17 @@ public class CutsceneTests : GameTest
     static void RateMeGoesOnTo(string next)
     {
         Host.Run(1, Dt);
-        Host.PointerDown(new Vector2(200, 200));
-        Host.Step();
-        Host.PointerUp();
+        PressAt(new Vector2(200, 200));
         Host.Run(1, Dt);
         Assert.Equal("RateMeScene", ActiveScene);
-        Host.PointerDown(new Vector2(960, 300));
-        Host.Step();
-        Host.PointerUp();
+        PressAt(new Vector2(960, 300));
         Assert.True(Host.RunUntil(() => ActiveScene == next, 2, Dt), "still in " + ActiveScene);
         NoScriptErrors();
     }
 
     static void BuildRateMe()
     {
-        var button = new GameObject("Continue", typeof(RectTransform));
-        button.transform.position = new Vector3(960, 300, 0);
-        ((RectTransform)button.transform).sizeDelta = new Vector2(400, 160);
-        button.AddComponent<Image>();
-        button.AddComponent<Button>();
-        button.AddComponent<RateMeContinue>();
+        UIButton("Continue", 960, 300, 400, 160).gameObject.AddComponent<RateMeContinue>();
     }
 
     static Hall BuildHall()
@@ -98,16 +89,10 @@ public class CutsceneTests : GameTest
         Play("s8Hall", () =>
         {
             var hall = BuildHall();
-            var skip = new GameObject("Skip", typeof(RectTransform));
-            skip.transform.position = new Vector3(1800, 1000, 0);
-            ((RectTransform)skip.transform).sizeDelta = new Vector2(160, 100);
-            skip.AddComponent<Image>();
-            skip.AddComponent<Button>().onClick.AddListener(hall.SkipCutscene);
+            UIButton("Skip", 1800, 1000, 160, 100).onClick.AddListener(hall.SkipCutscene);
         });
         Host.Run(1, Dt);
-        Host.PointerDown(new Vector2(1800, 1000));
-        Host.Step();
-        Host.PointerUp();
+        PressAt(new Vector2(1800, 1000));
         Assert.True(Host.RunUntil(() => ActiveScene == "s9Entrance", 0.6f, Dt));
         NoScriptErrors();
     }

@@ -27,15 +27,6 @@ public class HubTests : GameTest
         fader = frames.framesFader;
     }
 
-    static Button UIButton(string name, float x, float y)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.position = new Vector3(x, y, 0);
-        ((RectTransform)go.transform).sizeDelta = new Vector2(300, 300);
-        go.AddComponent<Image>();
-        return go.AddComponent<Button>();
-    }
-
     void BuildChoosingScreen()
     {
         MainCamera();
@@ -65,9 +56,7 @@ public class HubTests : GameTest
 
     static void Click(Button button)
     {
-        Host.PointerDown(button.transform.position);
-        Host.Step();
-        Host.PointerUp();
+        PressAt(button.transform.position);
         Host.Step();
     }
 

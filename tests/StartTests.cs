@@ -13,14 +13,10 @@ public class StartTests : GameTest
     void BuildMainMenu()
     {
         MainCamera();
-        var button = new GameObject("Play", typeof(RectTransform));
-        button.transform.position = new Vector3(960, 300, 0);
-        ((RectTransform)button.transform).sizeDelta = new Vector2(400, 160);
-        button.AddComponent<Image>();
-        play = button.AddComponent<Button>();
-        button.AddComponent<LoadScene>().scene = Scenes.s2LivingRoom;
+        play = UIButton("Play", 960, 300, 400, 160);
+        play.gameObject.AddComponent<LoadScene>().scene = Scenes.s2LivingRoom;
         var text = new GameObject("Label", typeof(RectTransform));
-        text.transform.SetParent(button.transform, false);
+        text.transform.SetParent(play.transform, false);
         text.AddComponent<LanguageText>();
         label = text.GetComponent<Text>();
     }
@@ -31,15 +27,11 @@ public class StartTests : GameTest
         Play("MainMenu", BuildMainMenu);
         Assert.Equal("Play", label.text);
 
-        Host.PointerDown(new Vector2(960 + 250, 300));
-        Host.Step();
-        Host.PointerUp();
+        PressAt(new Vector2(960 + 250, 300));
         Host.Run(1);
         Assert.Equal("MainMenu", ActiveScene);
 
-        Host.PointerDown(play.transform.position);
-        Host.Step();
-        Host.PointerUp();
+        PressAt(play.transform.position);
         Assert.True(RunUntil(() => ActiveScene == "s2LivingRoom", 3));
         NoScriptErrors();
     }
