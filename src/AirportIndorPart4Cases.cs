@@ -101,8 +101,9 @@ public class AirportIndorPart4Cases : MonoBehaviour
     public void RozaTalk(string soundName)
     {
         // Cancels the pending stop call of an earlier line so it cannot end the new talk animation
-        // early.
+        // early, and ends the other talk animation whose stop call that was.
         CancelInvoke();
+        RozaStopTalkStop();
         // Stops any voice line still playing so two Roza lines never overlap.
         AudioController.Release(StreamGroup.VOICE);
         rozaAnim.SetBool("TalkBool", true);
@@ -112,6 +113,7 @@ public class AirportIndorPart4Cases : MonoBehaviour
     public void RozaTalkStop(string[] soundName)
     {
         CancelInvoke();
+        RozaStopTalk();
         AudioController.Release(StreamGroup.VOICE);
         rozaAnim.SetBool("TalkStopBool", true);
         Invoke("RozaStopTalkStop", AudioController.PlaySound(soundName, StreamGroup.VOICE));

@@ -37,11 +37,10 @@ public class Bag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandl
 
     System.Collections.IEnumerator TapeScrollroutine()
     {
-        // The step is computed once from the frame time at start, so later frame-rate changes do
-        // not alter the per-frame distance.
-        Vector2 moveVector = Vector2.right * BaggageInspection.Instance.tapeController.speed * Time.deltaTime;
+        // The step follows each frame's time, so the bag keeps the belt's speed.
         while (canScroll)
         {
+            Vector2 moveVector = Vector2.right * BaggageInspection.Instance.tapeController.speed * Time.deltaTime;
             transform.Translate(moveVector);
             yield return null;
         }

@@ -720,7 +720,7 @@ public class CoridorController : MonoBehaviour
         if (stage != CorridorRoom.End)
         {
             liza._perent.SetPosition(liza._perent.position.x + (isReverve ? 3f : -3f));
-            malysh._perent.SetPosition(liza._perent.position.x + (isReverve ? 3f : -3f));
+            malysh._perent.SetPosition(malysh._perent.position.x + (isReverve ? 3f : -3f));
         }
     }
 
@@ -738,7 +738,7 @@ public class CoridorController : MonoBehaviour
         if (stage != CorridorRoom.End)
         {
             liza._perent.SetPosition(liza._perent.position.x + (isReverve ? 3f : -3f));
-            malysh._perent.SetPosition(liza._perent.position.x + (isReverve ? 3f : -3f));
+            malysh._perent.SetPosition(malysh._perent.position.x + (isReverve ? 3f : -3f));
         }
     }
 
@@ -781,7 +781,6 @@ public class CoridorController : MonoBehaviour
 
     private void JumpsAllow(bool state)
     {
-        state = true;
         liza.jumpAllow = state;
         malysh.jumpAllow = state;
     }

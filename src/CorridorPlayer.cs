@@ -81,11 +81,11 @@ public class CorridorPlayer : MonoBehaviour
     {
         if (isDisabled) return;
         // The jump request set by Jump() is used here one frame later, so the ground y is sampled
-        // from the runner's current position.
+        // from the runner's current position; a jump still rising refuses it.
         if (isJump)
         {
             isJump = false;
-            if (isGrounded)
+            if (isGrounded && !inputJump)
             {
                 groundPosY = transform.position.y;
                 inputJump = true;

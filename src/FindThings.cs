@@ -43,6 +43,7 @@ public class FindThings : MonoBehaviour
     public float nextThingInterval;
 
     private string randAnim;
+    private Coroutine motherAnim;
 
     /// <summary>
     /// Indexed by child index in listThings, so the order must match the children.
@@ -183,7 +184,10 @@ public class FindThings : MonoBehaviour
             motherAniamtor.SetBool(randAnim, false);
         }
         var time = AudioController.PlaySound(audioName, StreamGroup.VOICE, 1, false);
-        StartCoroutine(MotherAnim((float)time));
+        // The earlier phrase's wait is dropped, so it cannot end this phrase's animation.
+        if (motherAnim != null)
+            StopCoroutine(motherAnim);
+        motherAnim = StartCoroutine(MotherAnim((float)time));
         return (float)time;
     }
 

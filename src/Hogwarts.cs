@@ -21,9 +21,9 @@ public class Hogwarts : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         if (Input.GetKeyDown (KeyCode.Space)) {
-            // Space plays anim_1 once, then queues the base animation again, now non-looping.
+            // Space plays anim_1 once, then queues the base animation again, looping.
             sa.AnimationState.SetAnimation (0, anim_1, false);
-            sa.AnimationState.AddAnimation (0, anim, false, 0);
+            sa.AnimationState.AddAnimation (0, anim, true, 0);
         }
     }
 }

@@ -520,13 +520,13 @@ public class LivingRoom : MonoBehaviour
     public void IncreaseSpeead()
     {
         // This changes the global time scale, which affects every scaled timer and tween in the
-        // game. Repeated decreases can drive it to 0 or below.
+        // game. Decreases stop at 0.5, so the scene never stalls.
         Time.timeScale += 0.5f;
     }
 
     public void DecreaseSpeead()
     {
-        Time.timeScale -= 0.5f;
+        Time.timeScale = Mathf.Max(0.5f, Time.timeScale - 0.5f);
     }
 
     /// <summary>

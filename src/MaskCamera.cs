@@ -204,7 +204,7 @@ public class MaskCamera : MonoBehaviour
                 // The grid is read before this frame's hole is drawn, so the percentage lags the
                 // new hole by one frame.
                 Texture2D texture = GetTexture();
-                CutHole(new Vector2(width, height), (Vector2) newHolePosition);
+                UnityEngine.Object.Destroy(CutHole(new Vector2(width, height), (Vector2) newHolePosition));
                
                 
                 if (CleaningPercent(texture) >= percent_to_show)
@@ -216,8 +216,7 @@ public class MaskCamera : MonoBehaviour
                     ShowImage();
                 }  
                 
-                // The sampled texture is destroyed each frame. The texture returned by CutHole is
-                // discarded without being destroyed.
+                // The sampled texture is destroyed each frame, as is the one CutHole returns.
                 UnityEngine.Object.Destroy(texture);
             }
         }

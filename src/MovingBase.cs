@@ -82,6 +82,9 @@ public class MovingBase : MonoBehaviour,IDragHandler,IEndDragHandler,IPointerDow
 
     void BackOnStart()
     {
+        // Pointer up ends the drag before OnEndDrag runs, so the return itself marks the item on
+        // its way back.
+        onRoad = true;
         transform.DOMove(startPosition, .5f).SetEase(Ease.OutBack).OnComplete(() =>
         {
             _sr.sortingOrder = 3;

@@ -66,9 +66,6 @@ public class Note : MonoBehaviour
         {
             transform.DOMove(hiddenNotePosition.position, 0.5f);
             transform.DORotate(hidenRotation, 0.5f);
-            // The collider is turned off while hidden, so a hidden note cannot be clicked back
-            // open.
-            cc2d.enabled = false;
         }
         else
         {

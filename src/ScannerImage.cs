@@ -63,8 +63,9 @@ public class ScannerImage : MonoBehaviour
                 }
                 else
                 {
-                    // Hints the other remaining target. With one target this branch is never
-                    // reached.
+                    // Hints the other remaining target, dropping a hint still pending for the
+                    // matched one. With one target this branch is never reached.
+                    StopAllCoroutines();
                     StartCoroutine(Helper(rightThing == item2 ? item1 : item2));
                 }
             }

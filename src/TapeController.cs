@@ -59,12 +59,11 @@ public class TapeController : MonoBehaviour
     IEnumerator Scrollroutine()
     {
         OBTAVEL.AudioController.Play("tape_in_airport").Loop(true).Start();
-        // deltaTime is read once, so the per-frame step stays fixed even if the frame rate changes
-        // later.
-        Vector2 moveVector = new Vector2(speed * Time.deltaTime, 0);
         // StopScroll ends the loop on its next frame, which then stops the belt sound.
         while (canScroll)
         {
+            // The step follows each frame's time, so the belt keeps its speed at any frame rate.
+            Vector2 moveVector = new Vector2(speed * Time.deltaTime, 0);
             ElementsSwap();
             for (int i = 0; i < elements.Length; i++)
             {

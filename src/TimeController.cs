@@ -18,9 +18,8 @@ public class TimeController : MonoBehaviour
 
     public void SubScale()
     {
-        // Unity rejects a negative timeScale, so stepping below zero fails rather than reversing
-        // time.
-        Time.timeScale -= 0.5f;
+        // Stops at 0.5, so the game never stalls at zero or below.
+        Time.timeScale = Mathf.Max(0.5f, Time.timeScale - 0.5f);
         text.text = Time.timeScale.ToString();
     }
 }

@@ -65,14 +65,9 @@ public class BaggageTests : GameTest
         var camera = MainCamera();
         finish = MakeFinishPanel();
         Make<FingerHelper>("FingerHelper");
-        // ParticlePlay recurses without end when all its systems are busy, so the scene holds two.
+        // One firework, so a second match while it still plays finds every system busy.
         var particles = Make<ParticlePlay>("Particles");
-        var systems = new ParticleSystem[2];
-        for (int i = 0; i < systems.Length; i++)
-        {
-            systems[i] = Make<ParticleSystem>("particle" + i, particles.transform);
-        }
-        Set(particles, "particles", systems);
+        Set(particles, "particles", new[] { Make<ParticleSystem>("particle", particles.transform) });
 
         var dialogs = Make<BaggageInspectionDialogs>("Dialogs");
         var liza = Make<SkeletonAnimation>("Liza");
@@ -232,7 +227,7 @@ public class BaggageTests : GameTest
             Host.Tap((item.transform.position.x > 0 ? left : right).transform.position);
         }
         DragOnto(item.transform.position, Slot);
-        Host.Run(1, 0.1f);
+        Host.Run(0.5f, 0.1f);
     }
 
     [Fact]
@@ -295,6 +290,11 @@ public class BaggageTests : GameTest
         Host.Tap(home);
         Assert.True(Host.RunUntil(() => game.IsAnyOnTape(), 1));
         Assert.True(Playing("lz-43"));
+        // The bag and the belt keep the belt's speed when the frames come slower than the first one on it.
+        float bagX = target.transform.position.x, beltX = tape.elements[0].position.x;
+        Host.Run(0.3f, 0.1f);
+        Assert.Equal(bagX + 0.3f * tape.speed, target.transform.position.x, 3);
+        Assert.Equal(beltX + 0.3f * tape.speed, tape.elements[0].position.x, 3);
         Assert.Equal(tape.bagPosition.position.y, target.transform.position.y);
         Assert.False(wrong.isInteractible);
         Host.Tap(wrong.transform.position);

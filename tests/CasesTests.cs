@@ -173,6 +173,19 @@ public class CasesTests : GameTest
         Assert.Equal(Get<Transform>(grabber, "pointMoveBag").position, bag.transform.position);
         Host.Run(0.5f);
         Assert.True(bag.transform.position.x < grabber.transform.position.x - 1.6f);
+
+        // A grabber with both slots full gives one case back (seeded: the one in the first slot); its next
+        // catch takes the freed slot.
+        StealBags thief = null;
+        MovingCase[] Held(StealBags g) => family.Where(b => b.GetComponent<BagBack>().enabled && Get<StealBags>(b.GetComponent<BagBack>(), "stealBag") == g).ToArray();
+        Assert.True(RunUntil(() => (thief = grabbers.FirstOrDefault(g => Held(g).Length == 2)) != null, 600));
+        Host.Run(0.8f);
+        Random.InitState(1);
+        Host.Tap(Held(thief)[0].transform.position);
+        Assert.True(RunUntil(() => Held(thief).Length == 1, 1));
+        Assert.True(RunUntil(() => Held(thief).Length == 2, 600));
+        Host.Run(0.8f);
+        Assert.NotEqual(Held(thief)[0].transform.position, Held(thief)[1].transform.position);
         NoScriptErrors();
     }
 }

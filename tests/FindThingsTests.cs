@@ -176,7 +176,7 @@ public class FindThingsTests : GameTest
         Near(new Vector3(8, -4.5f, 0), note.transform.position);
         Host.Tap(note.transform.position);
         Host.Run(1);
-        Near(new Vector3(8, -4.5f, 0), note.transform.position);
+        Near(note.startPosition, note.transform.position);
 
         Host.Tap(nightstand.transform.position);
         Near(new Vector3(0.225f, 0.439f, 0), nightstand.drawer.localPosition);

@@ -87,8 +87,13 @@ public class ThingsSortingTests : GameTest
         Vector3 start = first.transform.position;
         DragOnto(first, cases[1].position);
         Assert.True(Speaking(first.phrase));
+        // Pressed again on its way back, it is not grabbed.
+        Host.Press(first.transform.position);
         Host.Run(1);
+        Host.MoveTo(new Vector3(0, -3, 0));
         Assert.Equal(start, first.transform.position);
+        Host.Release();
+        Host.Run(1);
         Assert.True(first.gameObject.activeSelf);
         Assert.Equal(3, first.GetComponent<SpriteRenderer>().sortingOrder);
         Assert.Equal(0, game.sortedCount);

@@ -30,14 +30,15 @@ namespace Galvovan
         }
 
         /// <summary>
-        /// The choice flag makes a pick go through only once, whether it comes from a click or from
-        /// Choose.
+        /// The choice flag, set on both kids, makes a pick go through only once, whether it comes
+        /// from a click or from Choose.
         /// </summary>
         void OnMouseDown()
         {
             if (!choice)
             {
                 choice = true;
+                otherCharacter.choice = true;
                 CoridorController.instance.ChooseCharacter(liza);
                 // The short delay gives the pick time to register before both characters are
                 // hidden.
@@ -53,6 +54,7 @@ namespace Galvovan
             if (!choice)
             {
                 choice = true;
+                otherCharacter.choice = true;
                 CoridorController.instance.ChooseCharacter(isLiza);
                 Invoke("CloseObject", 0.2f);
             }

@@ -19,14 +19,14 @@ namespace Galvovan
         }
 
         /// <summary>
-        /// Uses the first particle system that is not playing, moves it to the position, and plays
-        /// the firework sound once.
+        /// Uses the first particle system that is not playing, or the last one when all are busy,
+        /// moves it to the position, and plays the firework sound once.
         /// </summary>
         public void Play(Vector3 position)
         {
             for (int i = 0; i < particles.Length; i++)
             {
-                if (!particles[i].isPlaying)
+                if (!particles[i].isPlaying || i == particles.Length - 1)
                 {
                     particles[i].transform.position = position;
                     particles[i].Play();
@@ -34,9 +34,6 @@ namespace Galvovan
                     return;
                 }
             }
-            // Runs when every system is busy; the search is tried again at once, in the same
-            // frame.
-            Play(position);
         }
     }
 }

@@ -13,6 +13,10 @@ namespace Galvovan
         [SerializeField]
         private Transform[] positionBags;
         private List<MovingCase> bags;
+        /// <summary>
+        /// The bag held in each slot of positionBags, null where the slot is free.
+        /// </summary>
+        private MovingCase[] slotBags;
         private int countBags;
         [SerializeField]
         private Transform pointTap;
@@ -29,6 +33,7 @@ namespace Galvovan
         {
             anim = GetComponent<Animator>();
             bags = new List<MovingCase>();
+            slotBags = new MovingCase[positionBags.Length];
         }
 
         void OnTriggerEnter2D(Collider2D collision)
@@ -53,8 +58,10 @@ namespace Galvovan
                             }
                             anim.SetTrigger("StealBag");
                             StartCoroutine(RozaTalkStop());
-                            // countBags is increased before it is used, so countBags - 1 is the
-                            // slot this bag takes; for example the first bag goes to slot 0.
+                            // The bag takes the first free slot, which may be one a bag taken
+                            // back has left.
+                            int slot = Array.IndexOf(slotBags, null);
+                            slotBags[slot] = bag;
                             countBags++;
                             bags.Add(bag);
                             // The bag stops its route, and BagBack is turned on so a tap can bring
@@ -65,7 +72,7 @@ namespace Galvovan
                             bagMove.SetStealBags(this);
                             bagMove.SetPointMoveBag(pointMoveBag);
                             bagMove.enabled = true;
-                            collision.transform.DOMove(positionBags[countBags - 1].position, .7f).SetEase(Ease.Linear);
+                            collision.transform.DOMove(positionBags[slot].position, .7f).SetEase(Ease.Linear);
                         }
                     }
                 }
@@ -78,6 +85,7 @@ namespace Galvovan
             {
                 var bag = bags[UnityEngine.Random.Range(0, bags.Count)];
                 bags.Remove(bag);
+                slotBags[Array.IndexOf(slotBags, bag)] = null;
                 // Keeps countBags equal to bags.Count so a freed slot can be filled again.
                 countBags--;
                 return bag;

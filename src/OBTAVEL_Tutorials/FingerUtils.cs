@@ -54,13 +54,12 @@ namespace OBTAVEL_Tutorials
         {
             if(anim!=null)
             {
-                // Delayed call re-enters with delay off and loop forced false, so a delayed
-                // request never loops.
+                // Delayed call re-enters with delay off and the same loop flag.
                 if (delay)
                 {
                     DOVirtual.DelayedCall(Random.Range(delayFrom, delayTo), () =>
                     {
-                        SetSpineAnimation(anim, clip1, clip2, false, 0, 0,false);
+                        SetSpineAnimation(anim, clip1, clip2, false, 0, 0,loop);
                     });
                 }
                 else

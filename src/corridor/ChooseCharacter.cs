@@ -12,7 +12,7 @@ namespace corridor
         [SerializeField] private ChooseCharacter otherCharacter;
 
         /// <summary>
-        /// Stays false until this object reports a choice, so repeated taps or calls report only
+        /// Stays false until either kid reports a choice, so repeated taps or calls report only
         /// once.
         /// </summary>
         bool choice;
@@ -29,6 +29,7 @@ namespace corridor
             if (!choice)
             {
                 choice = true;
+                otherCharacter.choice = true;
                 CoridorController.Instance.ChooseCharacter(liza);
                 // Invoke uses the method name as a string, so renaming CloseObject breaks this
                 // call.
@@ -45,6 +46,7 @@ namespace corridor
             if (!choice)
             {
                 choice = true;
+                otherCharacter.choice = true;
                 CoridorController.Instance.ChooseCharacter(isLiza);
                 Invoke("CloseObject", 0.2f);
             }
